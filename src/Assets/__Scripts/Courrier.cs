@@ -86,10 +86,8 @@ public class Courrier : MonoBehaviour
                             goodConteneur = collision.GetComponent<Conteneur>();
                             if (goodConteneur.courrierCompatible(GetComponent<Courrier>()))
                             {
+                                break;
                             }
-                            goodConteneur.recevoirCourrier(GetComponent<Courrier>());
-                            StartCoroutine(destroyNextFrame());
-                            break;
                         }
                     }
 
