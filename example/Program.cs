@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 
 // Lit les commandes tapées (wait S, click NOM, press X Y, release X Y) et affiche l'écran après chacune.
@@ -7,7 +6,6 @@ public static class Program
 {
     public static void Main()
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Scenes.Demarrer();
         Console.WriteLine(Moteur.Ecran());
         string ligne;

@@ -30,7 +30,7 @@ namespace UnityEngine
         internal static string[] scenes;
         internal static int sceneActive, sceneDemandee;
         public static bool quitter;
-        public static float temps;
+        private static float temps;
 
         public static void Demarrer(string[] noms, Action<int> constructeur)
         {
