@@ -39,7 +39,7 @@ public static class Scenes
 
     private static void Chargement()
     {
-        var camera = Camera();
+        var camera = CameraPrincipale();
         var noir = Dessin(Objet("Fondu", parent: camera), "fondu", new Color(0, 0, 0, 0));
         Regler(camera.AddComponent<CameraFadeOut>(), "ecranNoir", noir);
         var prefabs = Objet("Prefabs", actif: false);
@@ -60,7 +60,7 @@ public static class Scenes
 
     private static void Jeu()
     {
-        Camera();
+        CameraPrincipale();
         var prefabs = Objet("Prefabs", actif: false);
         var courrier = Objet("Courrier", 0, 0, prefabs);
         Dessin(courrier, "courrier", Color.white);
@@ -121,7 +121,7 @@ public static class Scenes
         return o;
     }
 
-    private static GameObject Camera()
+    private static GameObject CameraPrincipale()
     {
         var camera = Objet("Main Camera");
         camera.transform.position = new Vector3(0, 0, -10);
