@@ -89,10 +89,10 @@ namespace UnityEngine
         {
             var lignes = new List<string> { $"scene {sceneActive} {scenes[sceneActive]}, {temps:0.00} s" };
             foreach (var o in Actifs())
+            {
+                var p = o.transform.position;
+                var angle = o.transform.rotation.eulerAngles.z;
                 foreach (var c in o.composants)
-                {
-                    var p = o.transform.position;
-                    var angle = o.transform.rotation.eulerAngles.z;
                     switch (c)
                     {
                         case SpriteRenderer s:
@@ -108,7 +108,7 @@ namespace UnityEngine
                             lignes.Add($"{o.name} sound {(e.IsPlaying() ? "playing" : "stopped")}" + string.Concat(e.parametres.Select(kv => $" {kv.Key}={kv.Value}")));
                             break;
                     }
-                }
+            }
             return string.Join("\n", lignes);
         }
 
@@ -119,7 +119,8 @@ namespace UnityEngine
         private static void Avancer()
         {
             temps += Time.deltaTime;
-            Eveiller();
+            Eveiller(objets, "Awake", eveilles);
+            Eveiller(objets, "Start", demarres);
             foreach (var b in Scripts(objets)) Appeler(b, "Update");
             foreach (var r in routines.ToList()) if (r.reveil <= temps && r.proprio.gameObject.actif) Poursuivre(r);
             foreach (var b in Scripts(objets)) Appeler(b, "LateUpdate");
@@ -127,10 +128,10 @@ namespace UnityEngine
             Nettoyer();
         }
 
-        private static void Eveiller()
+        // Awake ou Start, une fois pour chaque script actif qui ne l'a pas encore reçu.
+        private static void Eveiller(IEnumerable<GameObject> dans, string message, HashSet<MonoBehaviour> faits)
         {
-            foreach (var b in Scripts(objets)) if (b.gameObject.actif && eveilles.Add(b)) Appeler(b, "Awake");
-            foreach (var b in Scripts(objets)) if (b.gameObject.actif && demarres.Add(b)) Appeler(b, "Start");
+            foreach (var b in Scripts(dans)) if (b.gameObject.actif && faits.Add(b)) Appeler(b, message);
         }
 
         // Fin d'image : destructions échues, puis chargement de scène demandé.
@@ -147,7 +148,8 @@ namespace UnityEngine
                 sceneActive = sceneDemandee;
                 sceneDemandee = -1;
                 construire(sceneActive);
-                Eveiller();
+                Eveiller(objets, "Awake", eveilles);
+                Eveiller(objets, "Start", demarres);
             }
             routines.RemoveAll(r => r.proprio.gameObject.detruit);
         }
@@ -243,7 +245,7 @@ namespace UnityEngine
                     }
             var clone = (GameObject)copies[racine];
             clone.transform.parent = null;
-            foreach (var b in Scripts(copies.Values.OfType<GameObject>())) if (eveilles.Add(b)) Appeler(b, "Awake");
+            Eveiller(copies.Values.OfType<GameObject>(), "Awake", eveilles);
             return (T)copies[original];
         }
     }
