@@ -224,7 +224,7 @@ public class GameManager : MonoBehaviour
     #region Getter(s) jauge
     public float getPourcentageError()
     {
-        return (float)viesRestantes / viesMax;
+        return viesRestantes / viesMax;
     }
 
     public int getNiveauVitesse()
